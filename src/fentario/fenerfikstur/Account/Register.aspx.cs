@@ -1,0 +1,43 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace fenerfikstur.Account
+{
+    public partial class Register : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string returnUrl = Request.QueryString["ReturnUrl"];
+            RegisterUser.ContinueDestinationPageUrl = IsLocalUrl(returnUrl) ? returnUrl : null;
+        }
+
+        private static bool IsLocalUrl(string url)
+        {
+            if (String.IsNullOrEmpty(url) || url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\"))
+            {
+                return false;
+            }
+            return Uri.IsWellFormedUriString(url, UriKind.Relative);
+        }
+
+        protected void RegisterUser_CreatedUser(object sender, EventArgs e)
+        {
+          
+
+            FormsAuthentication.SetAuthCookie(RegisterUser.UserName, false /* createPersistentCookie */);
+
+            string continueUrl = RegisterUser.ContinueDestinationPageUrl;
+            if (String.IsNullOrEmpty(continueUrl) || !IsLocalUrl(continueUrl))
+            {
+                continueUrl = "~/";
+
+            }
+            Response.Redirect(continueUrl);
+
+            
+        }
+    }
+}

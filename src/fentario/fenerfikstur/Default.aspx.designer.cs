@@ -1,0 +1,7 @@
+namespace fenerfikstur
+{
+    public partial class _Default
+    {
+        protected global::System.Web.UI.WebControls.GridView GridView1;
+    }
+}
