@@ -1,7 +1,5 @@
 #!/bin/bash
-# Starts the site on http://localhost:8080/: the fixture site's stand-in, Mono's FastCGI server
-# and nginx; runs until stopped, and then ends all three.
-# Usage: ./start.sh [fixture-file]   (build first with: dotnet build)
+# Serves the site on http://localhost:8080/ until stopped (see README.md). Usage: ./start.sh [fixture-file]
 fixture=$(realpath "${1:-$(dirname "$0")/stubs/fixture.txt}")
 cd "$(dirname "$0")"
 site=$PWD/src/fentario/fenerfikstur

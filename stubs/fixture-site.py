@@ -1,8 +1,6 @@
 #!/usr/bin/env python3
-# Stand-in for the fixture site www.fenerbahce.org: an HTTP server on 127.0.0.1 that answers
-# as a proxy with the page that Default.aspx.cs parses, one table row a line of the fixture file
-# (tab-separated: date yyyy-MM-dd HH:mm, home team, score or "-", away team).
-# Usage: fixture-site.py FIXTURE-FILE PORT
+# Stand-in for the fixture site www.fenerbahce.org: answers as an HTTP proxy with the page that
+# Default.aspx.cs parses, one table row a match of the fixture file. Usage: fixture-site.py FILE PORT
 import http.server, sys
 
 fixture, port = sys.argv[1], int(sys.argv[2])
@@ -16,8 +14,6 @@ class FixturePage(http.server.BaseHTTPRequestHandler):
                 rows += "<tr>\r\n" + cells + "</tr>\r\n"
         body = ("<html><body><table>\r\n" + rows + "</table></body></html>\r\n").encode("utf-8")
         self.send_response(200)
-        self.send_header("Content-Type", "text/html; charset=utf-8")
-        self.send_header("Content-Length", str(len(body)))
         self.end_headers()
         self.wfile.write(body)
 
