@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace fenerfikstur.Tests
@@ -24,7 +25,7 @@ namespace fenerfikstur.Tests
                 File.Delete(file);
             }
             string fixture = Path.GetTempFileName();
-            File.WriteAllText(fixture, "2026-03-01 19:00\tFenerbahçe\t-\tKasımpaşa\n2026-03-08 20:00\tKonyaspor\t-\tSivasspor\n2026-03-15 21:30\tRizespor\t0-3\tFenerbahçe\n");
+            File.WriteAllText(fixture, "2026-03-01 19:00\tFenerbahçe\t-\tKasımpaşa\n2026-03-08 20:00\tKonyaspor\t-\tSivasspor\n2026-03-15 21:30\tRizespor\t0-3\tFenerbahçe\nBelli değil\tFenerbahçe\t-\tGöztepe\n");
             start = Process.Start("bash", new[] { Path.Combine(Root, "start.sh"), fixture });
             for (int i = 0; i < 120; i++)
             {
@@ -106,14 +107,15 @@ namespace fenerfikstur.Tests
 
             Assert.Equal(new[] {
                 "1. Hafta", "Fenerbahçe", "Kasımpaşa", "2026-03-01 19:00",
-                "2. Hafta", "Rizespor", "Fenerbahçe", "2026-03-15 21:30" },
+                "2. Hafta", "Rizespor", "Fenerbahçe", "2026-03-15 21:30",
+                "3. Hafta", "Fenerbahçe", "Göztepe", "Belli değil" },
                 Regex.Matches(grid, "<td>(.*?)</td>").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)));
         }
 
         [Fact]
-        public void HomePageWritesOneCalendarFilePerMatch()
+        public void HomePageWritesOneCalendarFilePerDatedMatch()
         {
-            Get("");
+            Assert.All(Task.WhenAll(Enumerable.Range(0, 20).Select(i => client.GetAsync(Url))).Result, answer => answer.EnsureSuccessStatusCode());
 
             Assert.Equal(2, Directory.GetFiles(Site.Root, "c:*.ics").Length);
             AssertCalendar(1, "2026-03-01 19:00", "Fenerbahçe Şükrü Saraçoğlu Stadyumu", "Fenerbahçe vs Kasımpaşa");

@@ -78,9 +78,21 @@ namespace fenerfikstur
                 dr[3] = matchInfo.MatchDay;
                 dt.Rows.Add(dr);
                
-                DateTime mactTime =DateTime.Parse(matchInfo.MatchDay) ;
+                DateTime mactTime;
+                if (DateTime.TryParse(matchInfo.MatchDay, out mactTime))
+                {
                 string subject = matchInfo.HomeTeam + " vs " + matchInfo.AwayTeam;
+                try
+                {
                 AttachementBody(mactTime.AddDays(-1), mactTime.AddDays(1), match + ". hafta Fenerbahçe maçı.ics","c:\\", subject,matchInfo.HomeTeam,matchInfo.AwayTeam);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+                }
                 
                 }
             }
