@@ -51,7 +51,7 @@ namespace fenerfikstur
 
                 if (upcomingMatchCollections[i].InnerText.Contains("Fener") && upcomingMatchCollections[i].ParentNode.InnerText.Contains("Fener"))
                 {
-                    string[] values = System.Text.RegularExpressions.Regex.Split(upcomingMatchCollections[i].ParentNode.InnerText.ToString().Trim(), "\r\n");
+                    string[] values = System.Text.RegularExpressions.Regex.Split(upcomingMatchCollections[i].ParentNode.InnerText.Trim(), "\r\n");
                    
                     match =match+1;
                     string values2 = string.Empty;
@@ -114,18 +114,15 @@ namespace fenerfikstur
                      
              
         
-                string subject = subjectName;
                 string description = "";
-                DateTime StartDateTime = Convert.ToDateTime(startTime);
-                DateTime EndDateTime = Convert.ToDateTime(endTime);
                 string[] rows = {"BEGIN:VCALENDAR",
                            "PRODID:-//Flo Inc.//FloSoft//EN",
                            "BEGIN:VEVENT",
-                           "DTSTART:" + StartDateTime.ToUniversalTime().ToString("yyyyMMdd\\THHmmss\\Z"),
-                           "DTEND:" + EndDateTime.ToUniversalTime().ToString("yyyyMMdd\\THHmmss\\Z"),
-                           "LOCATION:" + location.ToString(),
+                           "DTSTART:" + startTime.ToUniversalTime().ToString("yyyyMMdd\\THHmmss\\Z"),
+                           "DTEND:" + endTime.ToUniversalTime().ToString("yyyyMMdd\\THHmmss\\Z"),
+                           "LOCATION:" + location,
                            "DESCRIPTION;ENCODING=QUOTED-PRINTABLE:" + description,
-                           "SUMMARY:" + subject,
+                           "SUMMARY:" + subjectName,
                            "PRIORITY:3",
                            "END:VEVENT",
                            "END:VCALENDAR"
