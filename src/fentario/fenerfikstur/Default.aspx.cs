@@ -54,22 +54,22 @@ namespace fenerfikstur
                     string[] values = System.Text.RegularExpressions.Regex.Split(upcomingMatchCollections[i].ParentNode.InnerText.Trim(), "\r\n");
                    
                     match =match+1;
-                    string values2 = string.Empty;
+                    string joinedValues = string.Empty;
                     for (int j = 0; j < values.Length; j++)
                     {
                             values[j] = values[j].Trim();
                             if ( values[j] != "")
                             {
-                                values2 = values2 + values[j] + "#";
+                                joinedValues = joinedValues + values[j] + "#";
                                 
                             }
                     }
-                    string[] values3 = values2.Split('#');
-                            for (int k = 0; k < values3.Length;k++ )
+                    string[] cellValues = joinedValues.Split('#');
+                            for (int k = 0; k < cellValues.Length;k++ )
                             {
-                                matchInfo.MatchDay = values3[0].Trim();
-                                matchInfo.HomeTeam = values3[1].Trim();
-                                matchInfo.AwayTeam = values3[3].Trim();
+                                matchInfo.MatchDay = cellValues[0].Trim();
+                                matchInfo.HomeTeam = cellValues[1].Trim();
+                                matchInfo.AwayTeam = cellValues[3].Trim();
                             }
                 DataRow dr = dt.NewRow();
                 dr[0] =match+ ". Hafta";
@@ -78,13 +78,13 @@ namespace fenerfikstur
                 dr[3] = matchInfo.MatchDay;
                 dt.Rows.Add(dr);
                
-                DateTime mactTime;
-                if (DateTime.TryParse(matchInfo.MatchDay, out mactTime))
+                DateTime matchTime;
+                if (DateTime.TryParse(matchInfo.MatchDay, out matchTime))
                 {
                 string subject = matchInfo.HomeTeam + " vs " + matchInfo.AwayTeam;
                 try
                 {
-                AttachementBody(mactTime.AddDays(-1), mactTime.AddDays(1), match + ". hafta Fenerbahçe maçı.ics","c:\\", subject,matchInfo.HomeTeam,matchInfo.AwayTeam);
+                AttachementBody(matchTime.AddDays(-1), matchTime.AddDays(1), match + ". hafta Fenerbahçe maçı.ics","c:\\", subject,matchInfo.HomeTeam,matchInfo.AwayTeam);
                 }
                 catch (IOException)
                 {
